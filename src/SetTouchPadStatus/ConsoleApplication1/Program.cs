@@ -200,7 +200,7 @@ namespace SetTouchPadStatus
                 if (AsTPApiPath.Length != 0)
                 {
                     
-                    if (Environment.Is64BitOperatingSystem == true)
+                    if (Environment.Is64BitProcess == true)
                     {
                         AsTPApiPath = AsTPApiPath + ASUS_APP_FOLDER + X64_PATH + ASUS_TP_DLL_NAME;
                     }
@@ -371,11 +371,11 @@ namespace SetTouchPadStatus
 
                 if (tpStatus == TOUCHPAD_STATUS.ASUS_TP_STATUS_ON)
                 {
-                    nStatus = 0;
+                    nStatus = 1;
                 }
                 else if (tpStatus == TOUCHPAD_STATUS.ASUS_TP_STATUS_OFF)
                 {
-                    nStatus = 1;
+                    nStatus = 0;
                 }
                 else
                 {
