@@ -4,7 +4,7 @@
 # without the high-priority pair, in asus-old/ (stubs/AsusTPApi.c), and Mono's registry with InstalledDir.
 set -e
 root="$(cd "$(dirname "$0")/.." && pwd)"
-dotnet build "$root/src/SetTouchPadStatus/ConsoleApplication1/ConsoleApplication1.csproj"
+dotnet build "$root/src/SetTouchPadStatus/SetTouchPadStatus/SetTouchPadStatus.csproj"
 mkdir -p "$root/build/lib" "$root/build/asus/AsTPCenter/x64" "$root/build/asus-old/AsTPCenter/x64"
 gcc -shared -fPIC -o "$root/build/lib/libkernel32.so" "$root/stubs/kernel32.c" -ldl
 gcc -shared -fPIC -o "$root/build/asus/AsTPCenter/x64/AsusTPApi.dll" "$root/stubs/AsusTPApi.c"

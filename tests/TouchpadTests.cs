@@ -9,7 +9,7 @@ namespace SetTouchPadStatus.Tests
     public class TouchpadTests
     {
         private static readonly string Root = Path.GetFullPath(Path.Combine(AppContext.BaseDirectory, "..", "..", "..", ".."));
-        private static readonly string LogPath = Path.Combine(Root, "src/SetTouchPadStatus/ConsoleApplication1/bin/Debug/net48/SetTouchPadStatus.log");
+        private static readonly string LogPath = Path.Combine(Root, "src/SetTouchPadStatus/SetTouchPadStatus/bin/Debug/net48/SetTouchPadStatus.log");
         private readonly string dir = Directory.CreateTempSubdirectory("touchpad").FullName;
 
         private string StatePath
