@@ -220,7 +220,7 @@ namespace SetTouchPadStatus
                         Tools.ShowLog("ATPDLL_GetTPStatus fail.", System.Diagnostics.Process.GetCurrentProcess().SessionId.ToString());
                         Console.WriteLine("ATPDLL_GetTPStatus fail.");
                         DLLWrapper.FreeLibrary(hTPLib);
-                        hTPLib = new IntPtr(0);
+                        hTPLib = IntPtr.Zero;
                         return false;
                     }
 
@@ -230,7 +230,7 @@ namespace SetTouchPadStatus
                         Tools.ShowLog("ATPDLL_SetTPStatus fail.", System.Diagnostics.Process.GetCurrentProcess().SessionId.ToString());
                         Console.WriteLine("ATPDLL_SetTPStatus fail.");
                         DLLWrapper.FreeLibrary(hTPLib);
-                        hTPLib = new IntPtr(0);
+                        hTPLib = IntPtr.Zero;
                         return false;
                     }
 
@@ -278,7 +278,7 @@ namespace SetTouchPadStatus
                         Tools.ShowLog("ATPDLL_AsusTPHwInit fail.", System.Diagnostics.Process.GetCurrentProcess().SessionId.ToString());
                         Console.WriteLine("ATPDLL_AsusTPHwInit fail.");
                         DLLWrapper.FreeLibrary(hTPLib);
-                        hTPLib = new IntPtr(0);
+                        hTPLib = IntPtr.Zero;
                         return false;
                     }
 
@@ -288,7 +288,7 @@ namespace SetTouchPadStatus
                         Tools.ShowLog("ATPDLL_AsusTPHwDeInit fail.", System.Diagnostics.Process.GetCurrentProcess().SessionId.ToString());
                         Console.WriteLine("ATPDLL_AsusTPHwDeInit fail.");
                         DLLWrapper.FreeLibrary(hTPLib);
-                        hTPLib = new IntPtr(0);
+                        hTPLib = IntPtr.Zero;
                         return false;
                     }
 
@@ -371,11 +371,11 @@ namespace SetTouchPadStatus
 
                 if (tpStatus == TOUCHPAD_STATUS.ASUS_TP_STATUS_ON)
                 {
-                    nStatus = 1;
+                    nStatus = (int)TOUCHPAD_STATUS.ASUS_TP_STATUS_ON;
                 }
                 else if (tpStatus == TOUCHPAD_STATUS.ASUS_TP_STATUS_OFF)
                 {
-                    nStatus = 0;
+                    nStatus = (int)TOUCHPAD_STATUS.ASUS_TP_STATUS_OFF;
                 }
                 else
                 {
@@ -484,7 +484,7 @@ namespace SetTouchPadStatus
                         if (TP_status != TOUCHPAD_STATUS.ASUS_TP_STATUS_ON)
                         {
                             TP_status = TOUCHPAD_STATUS.ASUS_TP_STATUS_ON;
-                            if (!pATPDLL_SetTPStatus(1))
+                            if (!pATPDLL_SetTPStatus((int)TOUCHPAD_STATUS.ASUS_TP_STATUS_ON))
                                 TP_status = TOUCHPAD_STATUS.ASUS_TP_ERROR;
                         }
                         break;
@@ -494,7 +494,7 @@ namespace SetTouchPadStatus
                         if (TP_status != TOUCHPAD_STATUS.ASUS_TP_STATUS_OFF)
                         {
                             TP_status = TOUCHPAD_STATUS.ASUS_TP_STATUS_OFF;
-                            if (!pATPDLL_SetTPStatus(0))
+                            if (!pATPDLL_SetTPStatus((int)TOUCHPAD_STATUS.ASUS_TP_STATUS_OFF))
                                 TP_status = TOUCHPAD_STATUS.ASUS_TP_ERROR;
                         }
                         break;
@@ -519,7 +519,7 @@ namespace SetTouchPadStatus
                         TP_status = TOUCHPAD_HighPriorityStatus.ASUS_TP_HighPriorityStatus_ForceDisable;
                         // on success of invoke(1) the touchpad is disabled and can't be changed by other procedures or HID events.
                         // on failure of invoke(1) it returns false, and the status will be ASUS_TP_HighPriorityStatus_ERROR
-                        if (!pATPDLL_SetTPStatusHighPriority(1))
+                        if (!pATPDLL_SetTPStatusHighPriority((int)TOUCHPAD_HighPriorityStatus.ASUS_TP_HighPriorityStatus_ForceDisable))
                         {
                             ConsoleWriteLine("pATPDLL_SetTPStatusHighPriority force disable TP result = false ASUS_TP_HighPriorityStatus_ERROR");
                             TP_status = TOUCHPAD_HighPriorityStatus.ASUS_TP_HighPriorityStatus_ERROR;
@@ -536,7 +536,7 @@ namespace SetTouchPadStatus
                         TP_status = TOUCHPAD_HighPriorityStatus.ASUS_TP_HighPriorityStatus_BySettings;
                         // on success of invoke(0) the touchpad follows the user's setting and can be changed by other procedures or HID events.
                         // on failure of invoke(0) it returns false, and the status will be ASUS_TP_HighPriorityStatus_ERROR
-                        if (!pATPDLL_SetTPStatusHighPriority(0))
+                        if (!pATPDLL_SetTPStatusHighPriority((int)TOUCHPAD_HighPriorityStatus.ASUS_TP_HighPriorityStatus_BySettings))
                         {
                             ConsoleWriteLine("pATPDLL_SetTPStatusHighPriority set to user's setting result = false ASUS_TP_HighPriorityStatus_ERROR");
                             TP_status = TOUCHPAD_HighPriorityStatus.ASUS_TP_HighPriorityStatus_ERROR;
